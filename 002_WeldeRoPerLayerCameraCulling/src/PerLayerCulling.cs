@@ -111,9 +111,10 @@ public partial class PerLayerCulling : MonoBehaviour
 
                 if (UseSphericalCulling)
                 {
+                    bool originalSpherical = cam.layerCullSpherical;
                     cam.layerCullSpherical = true;
                     DrawWireSphere(cam, camPos, cullDistance, cullInfo.GizmoColor);
-                    cam.layerCullSpherical = false;
+                    cam.layerCullSpherical = originalSpherical;
                 }
                 else
                 {

@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using WeldeRo.PerLayerCameraCulling;
+using Xunit;
+
+public class PerLayerCullingTests
+{
+    private readonly StringWriter output = new(), errors = new();
+
+    public PerLayerCullingTests()
+    {
+        LayerMask.layerNames = new string[32];
+        LayerMask.layerNames[8] = "Near";
+        LayerMask.layerNames[9] = "Far";
+        Console.SetOut(output);
+        Console.SetError(errors);
+    }
+
+    private static PerLayerCulling Validated()
+    {
+        PerLayerCulling culling = new GameObject().AddComponent<Camera>().gameObject.AddComponent<PerLayerCulling>();
+        culling.gameObject.SendMessage("OnValidate");
+        return culling;
+    }
+
+    [Fact]
+    public void OnValidateKeepsOneEntryPerUserLayerAndLogsUnnamedLayers()
+    {
+        PerLayerCulling.LayerCullInfo[] infos = Validated().LayerCullInfoArray;
+        Assert.Equal(24, infos.Length);
+        Assert.Equal(new[] { "Near", "Far", null }, infos.Take(3).Select(info => info.LayerName));
+        Assert.Equal(Enumerable.Range(10, 22).Select(layer => $"Layer {layer}!"),
+            Regex.Matches(errors.ToString(), @"Layer \d+!").Select(match => match.Value));
+    }
+
+    [Fact]
+    public void GizmosDrawEachShownLayerOutToItsDistanceAndLeaveTheCameraAsItWas()
+    {
+        PerLayerCulling culling = Validated();
+        Camera camera = culling.MyCamera;
+        camera.transform.position = new Vector3(1, 2, 3);
+        camera.layerCullDistances = Enumerable.Repeat(7f, 32).ToArray();
+        camera.layerCullSpherical = true;
+        culling.DefaultCullDistance = 10;
+        culling.DistanceMultiplier = 2;
+        PerLayerCulling.LayerCullInfo[] infos = culling.LayerCullInfoArray;
+        infos[0].UseDefaultCullDistance = infos[0].ShowGizmo = infos[1].ShowGizmo = infos[2].ShowGizmo = true;
+        infos[1].CullDistance = 3;
+        infos[1].GizmoColor = new Color(1, 0, 0, 1);
+        string Draw(string message)
+        {
+            output.GetStringBuilder().Clear();
+            culling.gameObject.SendMessage(message);
+            return output.ToString();
+        }
+
+        string Line(string call, string color, string at) =>
+            $"{call} color RGBA({color}) matrix TRS(({at}), (0, 0, 0, 1), (1, 1, 1))\n";
+        Assert.Equal(Line("DrawFrustum((0, 0, 0), 60, 20.01, 0.3, 1.7777778)", "0, 0, 0, 0", "1, 2, 3") +
+            Line("DrawFrustum((0, 0, 0), 60, 6.01, 0.3, 1.7777778)", "1, 0, 0, 1", "1, 2, 3"), Draw("OnDrawGizmosSelected"));
+        culling.UseSphericalCulling = true;
+        string spheres = Line("DrawWireSphere((1, 2, 3), 20.01)", "0, 0, 0, 0", "0, 0, 0") +
+            Line("DrawWireSphere((1, 2, 3), 6.01)", "1, 0, 0, 1", "0, 0, 0");
+        Assert.Equal(spheres, Draw("OnDrawGizmosSelected"));
+        Assert.Equal(Enumerable.Repeat(7f, 32), camera.layerCullDistances);
+        Assert.True(camera.layerCullSpherical);
+
+        culling.AlwaysShowGizmos = true;
+        Assert.Empty(Draw("OnDrawGizmos"));
+        culling.enabled = false;
+        Assert.Empty(Draw("OnDrawGizmosSelected"));
+        Assert.Equal(spheres, Draw("OnDrawGizmos"));
+        culling.AlwaysShowGizmos = false;
+        Assert.Empty(Draw("OnDrawGizmos"));
+    }
+}
