@@ -19,17 +19,23 @@ public class PerLayerCullingTests
         Console.SetError(errors);
     }
 
-    private static PerLayerCulling Validated()
+    private static PerLayerCulling Configured()
     {
         PerLayerCulling culling = new GameObject().AddComponent<Camera>().gameObject.AddComponent<PerLayerCulling>();
         culling.gameObject.SendMessage("OnValidate");
+        culling.MyCamera.layerCullDistances = Enumerable.Repeat(7f, 32).ToArray();
+        culling.DefaultCullDistance = 10;
+        culling.DistanceMultiplier = 2;
+        culling.LayerCullInfoArray[0].UseDefaultCullDistance = true;
+        culling.LayerCullInfoArray[1].CullDistance = 3;
+        culling.LayerCullInfoArray[1].GizmoColor = new Color(1, 0, 0, 1);
         return culling;
     }
 
     [Fact]
     public void OnValidateKeepsOneEntryPerUserLayerAndLogsUnnamedLayers()
     {
-        PerLayerCulling.LayerCullInfo[] infos = Validated().LayerCullInfoArray;
+        PerLayerCulling.LayerCullInfo[] infos = Configured().LayerCullInfoArray;
         Assert.Equal(24, infos.Length);
         Assert.Equal(new[] { "Near", "Far", null }, infos.Take(3).Select(info => info.LayerName));
         Assert.Equal(Enumerable.Range(10, 22).Select(layer => $"Layer {layer}!"),
@@ -39,17 +45,15 @@ public class PerLayerCullingTests
     [Fact]
     public void GizmosDrawEachShownLayerOutToItsDistanceAndLeaveTheCameraAsItWas()
     {
-        PerLayerCulling culling = Validated();
+        PerLayerCulling culling = Configured();
         Camera camera = culling.MyCamera;
         camera.transform.position = new Vector3(1, 2, 3);
-        camera.layerCullDistances = Enumerable.Repeat(7f, 32).ToArray();
         camera.layerCullSpherical = true;
-        culling.DefaultCullDistance = 10;
-        culling.DistanceMultiplier = 2;
-        PerLayerCulling.LayerCullInfo[] infos = culling.LayerCullInfoArray;
-        infos[0].UseDefaultCullDistance = infos[0].ShowGizmo = infos[1].ShowGizmo = infos[2].ShowGizmo = true;
-        infos[1].CullDistance = 3;
-        infos[1].GizmoColor = new Color(1, 0, 0, 1);
+        foreach (PerLayerCulling.LayerCullInfo info in culling.LayerCullInfoArray)
+        {
+            info.ShowGizmo = true;
+        }
+
         string Draw(string message)
         {
             output.GetStringBuilder().Clear();
@@ -58,7 +62,7 @@ public class PerLayerCullingTests
         }
 
         string Line(string call, string color, string at) =>
-            $"{call} color RGBA({color}) matrix TRS(({at}), (0, 0, 0, 1), (1, 1, 1))\n";
+            $"{call} RGBA({color}) TRS(({at}), (0, 0, 0, 1), (1, 1, 1))\n";
         Assert.Equal(Line("DrawFrustum((0, 0, 0), 60, 20.01, 0.3, 1.7777778)", "0, 0, 0, 0", "1, 2, 3") +
             Line("DrawFrustum((0, 0, 0), 60, 6.01, 0.3, 1.7777778)", "1, 0, 0, 1", "1, 2, 3"), Draw("OnDrawGizmosSelected"));
         culling.UseSphericalCulling = true;
@@ -75,5 +79,34 @@ public class PerLayerCullingTests
         Assert.Equal(spheres, Draw("OnDrawGizmos"));
         culling.AlwaysShowGizmos = false;
         Assert.Empty(Draw("OnDrawGizmos"));
+    }
+
+    [Fact]
+    public void AppliedDistancesReachTheCameraAndDestroyingResetsIt()
+    {
+        PerLayerCulling culling = Configured();
+        Camera camera = culling.MyCamera;
+        culling.UseSphericalCulling = true;
+        culling.ApplyCurrentSettings();
+        Assert.Equal(new[] { 7, 20.01f, 6.01f, 7 }, camera.layerCullDistances[7..11]);
+        Assert.True(camera.layerCullSpherical);
+        UnityEngine.Object.DestroyImmediate(culling);
+        Assert.Equal(new float[32], camera.layerCullDistances);
+        Assert.False(camera.layerCullSpherical);
+    }
+
+    [Fact]
+    public void DistancesStayBetweenTheClipPlanesAndTakeTheDefaultOnlyWhereUsed()
+    {
+        PerLayerCulling culling = Configured();
+        PerLayerCulling.LayerCullInfo[] infos = culling.LayerCullInfoArray;
+        culling.DefaultCullDistance = 600;
+        infos[1].CullDistance = 0.05f;
+        culling.ValidateAgainstNearClipPlane();
+        culling.ValidateAgainstFarClipPlane();
+        Assert.Equal(500, culling.DefaultCullDistance);
+        Assert.Equal(new[] { 0.15f, 0.15f }, infos.Take(2).Select(info => info.CullDistance));
+        culling.UpdateForDefaultDistanceSetting();
+        Assert.Equal(new[] { 500, 0.15f }, infos.Take(2).Select(info => info.CullDistance));
     }
 }

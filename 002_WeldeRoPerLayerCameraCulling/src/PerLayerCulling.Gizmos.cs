@@ -14,7 +14,7 @@ public partial class PerLayerCulling
     {
         Gizmos.color = color;
         Gizmos.matrix = Matrix4x4.TRS(camPos, cam.transform.rotation, Vector3.one);
-        Gizmos.DrawFrustum(Vector3.zero, cam.fieldOfView, Mathf.Max(cam.layerCullDistances) + NON_ZERO_OFFSET,
+        Gizmos.DrawFrustum(default, cam.fieldOfView, Mathf.Max(cam.layerCullDistances) + NON_ZERO_OFFSET,
             cam.nearClipPlane, cam.aspect);
         Gizmos.matrix = Matrix4x4.identity;
     }

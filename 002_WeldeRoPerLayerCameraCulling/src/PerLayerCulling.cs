@@ -179,26 +179,68 @@ public partial class PerLayerCulling : MonoBehaviour
 
     public void UpdateLayerNames()
     {
+        ValidateLayerCullInfoArray();
     }
 
     public void ValidateAgainstNearClipPlane()
     {
+        ClampToClipPlane(MyCamera.nearClipPlane, true);
     }
 
     public void ValidateAgainstFarClipPlane()
     {
+        ClampToClipPlane(MyCamera.farClipPlane, false);
+    }
+
+    private void ClampToClipPlane(float clipPlane, bool raise)
+    {
+        float limit = clipPlane / DistanceMultiplier;
+        float Clamp(float distance) => raise ? Mathf.Max(distance, limit) : Mathf.Min(distance, limit);
+
+        DefaultCullDistance = Clamp(DefaultCullDistance);
+        foreach (LayerCullInfo cullInfo in LayerCullInfoArray)
+        {
+            cullInfo.CullDistance = Clamp(cullInfo.CullDistance);
+        }
     }
 
     public void UpdateForDefaultDistanceSetting()
     {
+        foreach (LayerCullInfo cullInfo in LayerCullInfoArray)
+        {
+            if (cullInfo.UseDefaultCullDistance)
+            {
+                cullInfo.CullDistance = DefaultCullDistance;
+            }
+        }
     }
 
     public void ApplyCurrentSettings()
     {
+        if (MyCamera == null || LayerCullInfoArray == null)
+        {
+            return;
+        }
+
+        float[] distances = MyCamera.layerCullDistances;
+        foreach (LayerCullInfo cullInfo in LayerCullInfoArray)
+        {
+            int layer = LayerMask.NameToLayer(cullInfo.LayerName);
+            if (layer != -1)
+            {
+                distances[layer] = (cullInfo.UseDefaultCullDistance ? DefaultCullDistance : cullInfo.CullDistance) *
+                    DistanceMultiplier + NON_ZERO_OFFSET;
+            }
+        }
+
+        MyCamera.layerCullDistances = distances;
+        MyCamera.layerCullSpherical = UseSphericalCulling;
     }
 
     public void ResetAllToDefault()
     {
+        MyCamera.layerCullDistances = new float[NUMBER_OF_UNITY_LAYERS];
+        MyCamera.layerCullSpherical = false;
     }
 
     /// <summary>

@@ -1,5 +1,5 @@
-// A plain stand-in for the Unity engine and editor, the host, which can't be had here: only the members that
-// the scripts, the example and the tests call. It renders nothing: each gizmo draw prints a line.
+// A plain stand-in for the Unity engine and editor, the host, which can't be had here: only the members called.
+// It renders nothing: each gizmo draw prints a line.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,7 +30,6 @@ public class GameObject : Object
         return component;
     }
 
-    public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
     public void SendMessage(string methodName) => components.ToList().ForEach(component => Call(component, methodName));
 
     internal static void Call(Component component, string methodName) => component.GetType()
@@ -41,7 +40,7 @@ public class Component : Object
 {
     public GameObject gameObject;
     public Transform transform => gameObject.transform;
-    public T GetComponent<T>() => gameObject.GetComponent<T>();
+    public T GetComponent<T>() => gameObject.components.OfType<T>().FirstOrDefault();
 }
 
 public class MonoBehaviour : Component { public bool enabled = true; }
@@ -58,7 +57,6 @@ public class Camera : Component
 
 public record struct Vector3(float x, float y, float z)
 {
-    public static Vector3 zero => default;
     public static Vector3 one => new(1, 1, 1);
     public override string ToString() => (x, y, z).ToString();
 }
@@ -75,13 +73,14 @@ public record struct Color(float r, float g, float b, float a)
 
 public record struct Matrix4x4(Vector3 position, Quaternion rotation, Vector3 scale)
 {
-    public static Matrix4x4 identity => TRS(Vector3.zero, new(0, 0, 0, 1), Vector3.one);
+    public static Matrix4x4 identity => TRS(default, new(0, 0, 0, 1), Vector3.one);
     public static Matrix4x4 TRS(Vector3 position, Quaternion rotation, Vector3 scale) => new(position, rotation, scale);
     public override string ToString() => "TRS" + (position, rotation, scale);
 }
 
 public static class Mathf
 {
+    public static float Min(float a, float b) => Math.Min(a, b);
     public static float Max(params float[] values) => values.Max();
 }
 
@@ -107,7 +106,7 @@ public static class Gizmos
     public static void DrawFrustum(Vector3 center, float fov, float maxRange, float minRange, float aspect) =>
         Draw($"DrawFrustum({center}, {fov}, {maxRange}, {minRange}, {aspect})");
 
-    private static void Draw(string call) => Console.WriteLine($"{call} color {color} matrix {matrix}");
+    private static void Draw(string call) => Console.WriteLine($"{call} {color} {matrix}");
 }
 
 public abstract class PropertyAttribute : Attribute { }
