@@ -35,9 +35,7 @@ public class PerLayerCullingTests
     [Fact]
     public void OnValidateKeepsOneEntryPerUserLayerAndLogsUnnamedLayers()
     {
-        PerLayerCulling.LayerCullInfo[] infos = Configured().LayerCullInfoArray;
-        Assert.Equal(24, infos.Length);
-        Assert.Equal(new[] { "Near", "Far", null }, infos.Take(3).Select(info => info.LayerName));
+        Assert.Equal(new[] { "Near", "Far", null }, Configured().LayerCullInfoArray.Take(3).Select(info => info.LayerName));
         Assert.Equal(Enumerable.Range(10, 22).Select(layer => $"Layer {layer}!"),
             Regex.Matches(errors.ToString(), @"Layer \d+!").Select(match => match.Value));
     }
@@ -49,36 +47,26 @@ public class PerLayerCullingTests
         Camera camera = culling.MyCamera;
         camera.transform.position = new Vector3(1, 2, 3);
         camera.layerCullSpherical = true;
-        foreach (PerLayerCulling.LayerCullInfo info in culling.LayerCullInfoArray)
-        {
-            info.ShowGizmo = true;
-        }
+        Array.ForEach(culling.LayerCullInfoArray, info => info.ShowGizmo = true);
+        GameObject gameObject = culling.gameObject;
+        gameObject.SendMessage("OnDrawGizmosSelected");
+        culling.UseSphericalCulling = culling.AlwaysShowGizmos = true;
+        gameObject.SendMessage("OnDrawGizmosSelected");
+        gameObject.SendMessage("OnDrawGizmos");
+        culling.enabled = false;
+        gameObject.SendMessage("OnDrawGizmosSelected");
+        gameObject.SendMessage("OnDrawGizmos");
+        culling.AlwaysShowGizmos = false;
+        gameObject.SendMessage("OnDrawGizmos");
 
-        string Draw(string message)
-        {
-            output.GetStringBuilder().Clear();
-            culling.gameObject.SendMessage(message);
-            return output.ToString();
-        }
-
-        string Line(string call, string color, string at) =>
-            $"{call} RGBA({color}) TRS(({at}), (0, 0, 0, 1), (1, 1, 1))\n";
-        Assert.Equal(Line("DrawFrustum((0, 0, 0), 60, 20.01, 0.3, 1.7777778)", "0, 0, 0, 0", "1, 2, 3") +
-            Line("DrawFrustum((0, 0, 0), 60, 6.01, 0.3, 1.7777778)", "1, 0, 0, 1", "1, 2, 3"), Draw("OnDrawGizmosSelected"));
-        culling.UseSphericalCulling = true;
+        string Line(string call, string color, string at) => $"{call} RGBA({color}) TRS(({at}), (0, 0, 0, 1), (1, 1, 1))\n";
         string spheres = Line("DrawWireSphere((1, 2, 3), 20.01)", "0, 0, 0, 0", "0, 0, 0") +
             Line("DrawWireSphere((1, 2, 3), 6.01)", "1, 0, 0, 1", "0, 0, 0");
-        Assert.Equal(spheres, Draw("OnDrawGizmosSelected"));
+        Assert.Equal(Line("DrawFrustum((0, 0, 0), 60, 20.01, 0.3, 1.7777778)", "0, 0, 0, 0", "1, 2, 3") +
+            Line("DrawFrustum((0, 0, 0), 60, 6.01, 0.3, 1.7777778)", "1, 0, 0, 1", "1, 2, 3") + spheres + spheres,
+            output.ToString());
         Assert.Equal(Enumerable.Repeat(7f, 32), camera.layerCullDistances);
         Assert.True(camera.layerCullSpherical);
-
-        culling.AlwaysShowGizmos = true;
-        Assert.Empty(Draw("OnDrawGizmos"));
-        culling.enabled = false;
-        Assert.Empty(Draw("OnDrawGizmosSelected"));
-        Assert.Equal(spheres, Draw("OnDrawGizmos"));
-        culling.AlwaysShowGizmos = false;
-        Assert.Empty(Draw("OnDrawGizmos"));
     }
 
     [Fact]

@@ -1,5 +1,4 @@
-// A plain stand-in for the Unity engine and editor, the host, which can't be had here: only the members called.
-// It renders nothing: each gizmo draw prints a line.
+// A plain stand-in for the Unity engine and editor, with only the members called: it renders nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
