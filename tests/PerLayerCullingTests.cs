@@ -35,9 +35,12 @@ public class PerLayerCullingTests
     [Fact]
     public void OnValidateKeepsOneEntryPerUserLayerAndLogsUnnamedLayers()
     {
-        Assert.Equal(new[] { "Near", "Far", null }, Configured().LayerCullInfoArray.Take(3).Select(info => info.LayerName));
+        PerLayerCulling culling = Configured();
         Assert.Equal(Enumerable.Range(10, 22).Select(layer => $"Layer {layer}!"),
             Regex.Matches(errors.ToString(), @"Layer \d+!").Select(match => match.Value));
+        LayerMask.layerNames[9] = null;
+        culling.UpdateLayerNames();
+        Assert.Equal(new[] { "Near", null, null }, culling.LayerCullInfoArray.Take(3).Select(info => info.LayerName));
     }
 
     [Fact]
@@ -87,14 +90,13 @@ public class PerLayerCullingTests
     public void DistancesStayBetweenTheClipPlanesAndTakeTheDefaultOnlyWhereUsed()
     {
         PerLayerCulling culling = Configured();
-        PerLayerCulling.LayerCullInfo[] infos = culling.LayerCullInfoArray;
         culling.DefaultCullDistance = 600;
-        infos[1].CullDistance = 0.05f;
+        culling.LayerCullInfoArray[1].CullDistance = 0.05f;
         culling.ValidateAgainstNearClipPlane();
         culling.ValidateAgainstFarClipPlane();
         Assert.Equal(500, culling.DefaultCullDistance);
-        Assert.Equal(new[] { 0.15f, 0.15f }, infos.Take(2).Select(info => info.CullDistance));
+        Assert.Equal(new[] { 0.15f, 0.15f }, culling.LayerCullInfoArray.Take(2).Select(info => info.CullDistance));
         culling.UpdateForDefaultDistanceSetting();
-        Assert.Equal(new[] { 500, 0.15f }, infos.Take(2).Select(info => info.CullDistance));
+        Assert.Equal(new[] { 500, 0.15f }, culling.LayerCullInfoArray.Take(2).Select(info => info.CullDistance));
     }
 }
