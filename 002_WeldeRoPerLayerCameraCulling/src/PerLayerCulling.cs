@@ -98,9 +98,7 @@ public partial class PerLayerCulling : MonoBehaviour
                     continue;
                 }
 
-                float cullDistance =
-                    (cullInfo.UseDefaultCullDistance ? DefaultCullDistance : cullInfo.CullDistance) *
-                    DistanceMultiplier;
+                float cullDistance = GetCullDistance(cullInfo);
 
                 float[] distances = new float[32];
                 distances[layer] = cullDistance;
@@ -177,6 +175,11 @@ public partial class PerLayerCulling : MonoBehaviour
         }
     }
 
+    private float GetCullDistance(LayerCullInfo cullInfo)
+    {
+        return (cullInfo.UseDefaultCullDistance ? DefaultCullDistance : cullInfo.CullDistance) * DistanceMultiplier;
+    }
+
     public void UpdateLayerNames()
     {
         ValidateLayerCullInfoArray();
@@ -228,8 +231,7 @@ public partial class PerLayerCulling : MonoBehaviour
             int layer = LayerMask.NameToLayer(cullInfo.LayerName);
             if (layer != -1)
             {
-                distances[layer] = (cullInfo.UseDefaultCullDistance ? DefaultCullDistance : cullInfo.CullDistance) *
-                    DistanceMultiplier + NON_ZERO_OFFSET;
+                distances[layer] = GetCullDistance(cullInfo) + NON_ZERO_OFFSET;
             }
         }
 
