@@ -53,9 +53,10 @@ public class PerLayerCullingTests
         Array.ForEach(culling.LayerCullInfoArray, info => info.ShowGizmo = true);
         GameObject gameObject = culling.gameObject;
         gameObject.SendMessage("OnDrawGizmosSelected");
-        culling.UseSphericalCulling = culling.AlwaysShowGizmos = true;
-        gameObject.SendMessage("OnDrawGizmosSelected");
+        culling.AlwaysShowGizmos = true;
         gameObject.SendMessage("OnDrawGizmos");
+        culling.UseSphericalCulling = true;
+        gameObject.SendMessage("OnDrawGizmosSelected");
         culling.enabled = false;
         gameObject.SendMessage("OnDrawGizmosSelected");
         gameObject.SendMessage("OnDrawGizmos");
@@ -63,11 +64,10 @@ public class PerLayerCullingTests
         gameObject.SendMessage("OnDrawGizmos");
 
         string Line(string call, string color, string at) => $"{call} RGBA({color}) TRS(({at}), (0, 0, 0, 1), (1, 1, 1))\n";
-        string spheres = Line("DrawWireSphere((1, 2, 3), 20.01)", "0, 0, 0, 0", "0, 0, 0") +
-            Line("DrawWireSphere((1, 2, 3), 6.01)", "1, 0, 0, 1", "0, 0, 0");
-        Assert.Equal(Line("DrawFrustum((0, 0, 0), 60, 20.01, 0.3, 1.7777778)", "0, 0, 0, 0", "1, 2, 3") +
-            Line("DrawFrustum((0, 0, 0), 60, 6.01, 0.3, 1.7777778)", "1, 0, 0, 1", "1, 2, 3") + spheres + spheres,
-            output.ToString());
+        string frustums = Line("DrawFrustum((0, 0, 0), 60, 20.01, 0.3, 1.7777778)", "0, 0, 0, 0", "1, 2, 3") +
+            Line("DrawFrustum((0, 0, 0), 60, 6.01, 0.3, 1.7777778)", "1, 0, 0, 1", "1, 2, 3");
+        Assert.Equal(frustums + frustums + Line("DrawWireSphere((1, 2, 3), 20.01)", "0, 0, 0, 0", "0, 0, 0") +
+            Line("DrawWireSphere((1, 2, 3), 6.01)", "1, 0, 0, 1", "0, 0, 0"), output.ToString());
         Assert.Equal(Enumerable.Repeat(7f, 32), camera.layerCullDistances);
         Assert.True(camera.layerCullSpherical);
     }

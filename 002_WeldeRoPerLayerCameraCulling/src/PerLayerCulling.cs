@@ -60,7 +60,7 @@ public partial class PerLayerCulling : MonoBehaviour
 
     private void OnDrawGizmos()
     {
-        if (AlwaysShowGizmos && !enabled)
+        if (AlwaysShowGizmos && enabled)
         {
             DrawGizmos();
         }
