@@ -100,7 +100,7 @@ public partial class PerLayerCulling : MonoBehaviour
 
                 float cullDistance = GetCullDistance(cullInfo);
 
-                float[] distances = new float[32];
+                float[] distances = new float[NUMBER_OF_UNITY_LAYERS];
                 distances[layer] = cullDistance;
                 float[] originalDistances = cam.layerCullDistances;
 
